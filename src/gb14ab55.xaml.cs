@@ -48,6 +48,8 @@ namespace WPFExcelReport
 
         private string LASTINVDATE;
 
+        private DatePicker dateChooser;
+
         public INTEXDataSet setUI
         {
             get
@@ -539,9 +541,7 @@ namespace WPFExcelReport
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
 
-            // Month and day are not zero-padded, so the date string can collide across dates: e.g.
-            // year 2024, month 1, day 12 gives "2024112", the same as month 11, day 2.
-            string rptDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string rptDate = DateTime.Now.ToString("yyyyMMdd");
 
             pdfPath = "Planning\\纱线消耗表" + (rptDate) + ".xls";
             // The sheet name is the short time with colons removed, e.g. "14:05" becomes "1405";
