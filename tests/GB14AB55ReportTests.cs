@@ -57,13 +57,14 @@ namespace WPFExcelReport.Tests
         public void RowsGoBelowTheTemplateHeaderInTheReportsColumnOrder()
         {
             string[] names = new GB14AB55Report(new Dictionary<string, object> { { "Company", "" }, { "ExcelFile", "" } }).columns.Cast<string>().ToArray();
+            string[] reversed = names.Reverse().ToArray();
             DataTable table = new DataTable("GB14AB55");
-            foreach (string name in names.Reverse())
+            foreach (string name in reversed)
             {
                 table.Columns.Add(name);
             }
-            table.Rows.Add(names.Reverse().Select(name => name + "1").ToArray());
-            table.Rows.Add(names.Reverse().Select(name => name + "2").ToArray());
+            table.Rows.Add(reversed.Select(name => name + "1").ToArray());
+            table.Rows.Add(reversed.Select(name => name + "2").ToArray());
             DataSet source = new DataSet();
             source.Tables.Add(table);
 
