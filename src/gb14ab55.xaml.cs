@@ -130,8 +130,8 @@ namespace WPFExcelReport
                 dwUI["ENDDATE"] = endinspectiondate;
                 using (new LongOperation(this, "读取符合条件的记录"))
                 {
-                    // BuildGBBEW only logs errors and returns an empty set, so a failed query
-                    // shows an empty grid rather than an error.
+                    // A failed query is logged and reported as 查询失败 in the status, and BuildGBBEW
+                    // returns an empty set.
                     setResult = m_Data.BuildGBBEW(dwUI);
                     setUI.Merge(setResult);
                     // Binding the table by name assumes the merge created "GB14AB55"; if the query
@@ -361,9 +361,8 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
+                throw;
             }
-            // Errors are only logged; the caller then gets an empty DataSet with no "GB14AB55"
-            // table rather than an exception.
             return setORTA;
         }
 
@@ -388,6 +387,7 @@ namespace WPFExcelReport
             catch (Exception e)
             {
                 Tracer.Error(ABPOS + e.StackTrace, e);
+                EventDispatcher.Instance.RaiseStatus("查询失败", StatusEventType.End);
             }
 
             return setResult;
@@ -485,6 +485,7 @@ namespace WPFExcelReport
             catch (Exception e)
             {
                 Tracer.Error(e.StackTrace, e);
+                throw;
             }
         }
 

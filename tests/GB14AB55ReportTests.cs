@@ -78,13 +78,11 @@ namespace WPFExcelReport.Tests
         }
 
         [Fact]
-        public void ReportBeforeAnyQuerySavesTheTemplateRowsOnly()
+        public void ReportBeforeAnyQueryIsNotSaved()
         {
-            Write(new DataSet());
+            Assert.ThrowsAny<Exception>(() => Write(new DataSet()));
 
-            ISheet sheet = LastSheet(Workbook);
-            AssertTemplateHeader(sheet);
-            Assert.Null(sheet.GetRow(3));
+            Assert.False(File.Exists(Workbook));
         }
     }
 }
