@@ -1,7 +1,6 @@
 namespace WPFExcelReport
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -11,12 +10,8 @@ namespace WPFExcelReport
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;
-    using System.Windows.Ink;
     using System.Windows.Input;
-    using System.Windows.Markup;
-    using System.Windows.Media.Animation;
     using ExcelX.ExcelLib;
-    using Labs.Filtering;
     using ReflectionStudio.Components.UserControls;
     using ReflectionStudio.Core.Database;
     using ReflectionStudio.Core.Events;
@@ -193,7 +188,7 @@ namespace WPFExcelReport
             }
             catch (Exception ex)
             {
-                ReflectionStudio.Core.Events.Tracer.Error(ex.StackTrace, ex);
+                Tracer.Error(ex.StackTrace, ex);
             }
         }
 
@@ -224,7 +219,7 @@ namespace WPFExcelReport
 
         }
 
-        private void txt_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        private void txt_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox txtBox = sender as TextBox;
         }
@@ -544,10 +539,10 @@ namespace WPFExcelReport
 
             string rptDate = DateTime.Now.ToString("yyyyMMdd");
 
-            pdfPath = "Planning\\纱线消耗表" + (rptDate) + ".xls";
+            pdfPath = "Planning\\纱线消耗表" + rptDate + ".xls";
             // The sheet name is the short time with colons removed, e.g. "14:05" becomes "1405";
             // two reports within the same minute produce the same sheet name.
-            sheetName = System.DateTime.Now.ToShortTimeString().Replace(":", "");
+            sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
             exAgent.CreateNewSheet(pdfPath, table, sheetName, "", "");
 
             // Data starts at row 4, column 1, leaving the first three rows of the new sheet to the
