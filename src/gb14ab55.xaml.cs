@@ -525,25 +525,25 @@ namespace WPFExcelReport
         /// <param name="fileType">Type of the file.</param>
         public override void WriteExcelReport(string fileType)
         {
-            string pdfPath = "";
+            string planningPath = "";
             string sheetName = "";
             string table = "GB14AB55";
             strExcelFile = "ZENVAREL\\ZENVARELPlanningReport.xls";
             string sourcePath = "C:\\intex.w\\Report\\" + strExcelFile;
 
             // Opens the template workbook from the fixed report folder; CreateNewSheet then places
-            // the new sheet in the planning workbook named by pdfPath.
+            // the new sheet in the planning workbook named by planningPath.
             exAgent.Open(sourcePath);
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
 
             string rptDate = DateTime.Now.ToString("yyyyMMdd");
 
-            pdfPath = "Planning\\纱线消耗表" + rptDate + ".xls";
+            planningPath = "Planning\\纱线消耗表" + rptDate + ".xls";
             // The sheet name is the short time with colons removed, e.g. "14:05" becomes "1405";
             // two reports within the same minute produce the same sheet name.
             sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
-            exAgent.CreateNewSheet(pdfPath, table, sheetName, "", "");
+            exAgent.CreateNewSheet(planningPath, table, sheetName, "", "");
 
             // Data starts at row 4, column 1, leaving the first three rows of the new sheet to the
             // template.
